@@ -5,7 +5,7 @@ public class DisplayLevelStars : MonoBehaviour {
 	private float levelBestMoves;
 
 	void OnEnable () {
-
+		DisplayStars();
 	}
 	
 	void DisplayStars () {
@@ -36,8 +36,8 @@ public class DisplayLevelStars : MonoBehaviour {
 			}
 			else
 			{
-				star2.SetSprite("stars");
-				star1.SetSprite("stars_bg");	
+				star1.SetSprite("stars");
+				star2.SetSprite("stars_bg");	
 				star3.SetSprite("stars_bg");
 			}
 		}

@@ -522,8 +522,7 @@ public class GameManager : MonoBehaviour
 
     public int GetCurrentLevelMoves()
     {
-        // This returns one less than the recorded moves, so it is -1 on an empty list.
-        return instaceObjectHandler.Count - 1;
+        return instaceObjectHandler.Count;
     }
 
     public void OnBackWorldButtonClick()
@@ -797,9 +796,7 @@ public class GameManager : MonoBehaviour
             {
                 OnResetButtonClick(this.transform);
                 levelCompleteScreen.SetActive(false);
-                // This hides levels[currentLoadedLevel] without the world offset, which is a
-                // different object from the one the other methods address outside world 0.
-                levels[currentLoadedLevel].gameObject.SetActive(false);
+                levels[currentLoadedLevel + 50 * currentWorld].gameObject.SetActive(false);
                 LoadLevel(currentLoadedLevel += 1);
                 return true;
             }
@@ -810,7 +807,7 @@ public class GameManager : MonoBehaviour
             {
                 OnResetButtonClick(this.transform);
                 levelCompleteScreen.SetActive(false);
-                levels[currentLoadedLevel].gameObject.SetActive(false);
+                levels[currentLoadedLevel + 50 * currentWorld + 50 * (currentWorld - 4)].gameObject.SetActive(false);
                 LoadLevel(currentLoadedLevel += 1);
                 return true;
             }
