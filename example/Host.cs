@@ -15,12 +15,13 @@ public class Host
     public const float Step = 1f / 60;
     public readonly Scene scene;
 
-    /// <summary>Saved progress and snapshots go to dataDirectory.</summary>
-    public Host(string dataDirectory)
+    /// <summary>Saved progress and snapshots go to dataDirectory; setup may change the scene before its first frame.</summary>
+    public Host(string dataDirectory, Action<Scene> setup = null)
     {
         Application.persistentDataPath = dataDirectory;
         PlayerPrefs.FilePath = Path.Combine(dataDirectory, "playerprefs.txt");
         scene = new Scene();
+        setup?.Invoke(scene);
         Wait(1);
     }
 
@@ -70,7 +71,7 @@ public class Host
             return false;
         }
         var method = button.target.GetType().GetMethod(button.method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-        method.Invoke(button.target, method.GetParameters().Length == 1 ? new object[] { button.transform } : null);
+        Engine.Guard(() => method.Invoke(button.target, method.GetParameters().Length == 1 ? new object[] { button.transform } : null));
         return true;
     }
 

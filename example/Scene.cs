@@ -94,6 +94,7 @@ public class Scene
         game.RateStart = Child("RateStartPopup", start.transform, false);
         var more = Child("MoreGames", start.transform);
         moreGames = more.AddComponent<GameMiniAds>();
+        moreGames.url = "file://" + System.IO.Path.Combine(System.AppContext.BaseDirectory, "more-games.json");
         moreGames.itemGame1 = MoreGame("MoreGame1", more, "ClickGame1");
         moreGames.itemGame2 = MoreGame("MoreGame2", more, "ClickGame2");
         game.startScreenRef = start;
@@ -257,7 +258,7 @@ public class Scene
     GameObject MoreGame(string name, GameObject panel, string method)
     {
         var item = Button(name, panel, moreGames, method);
-        item.AddComponent<UnityEngine.UI.Image>();
+        Child("Icon", item.transform).AddComponent<UnityEngine.UI.Image>();
         Text("Name", item.transform, name);
         return item;
     }

@@ -60,12 +60,10 @@ public class AdsFANClient : AdsBase
                 LoadRewarded();
             }
         };
-        // The rewarded close reports to the controller's interstitial-closed callback, not its
-        // rewarded-closed one.
         rewardedVideoAd.rewardedVideoAdDidClose = delegate ()
         {
             LoadRewarded();
-            MonoSingleton<AdsController2>.Instance.Callback_Inter_Closed();
+            MonoSingleton<AdsController2>.Instance.Callback_Rewarded_Closed();
         };
         rewardedVideoAd.LoadAd();
     }

@@ -19,11 +19,15 @@ public class GameMiniAds : MonoBehaviour
     string linkGame1 = "https://itunes.apple.com//app/idAPP_ID_1";
     string linkGame2 = "https://itunes.apple.com//app/idAPP_ID_2";
 
+    /// <summary>
+    /// Where the more-games list is fetched from.
+    /// </summary>
+    public string url = "https://ads.example/shared/jsonCheck.jsp";
+
     void Start()
     {
         Debug.Log("RUN DAY   GameMiniAds ");
 
-        string url = "https://ads.example/shared/jsonCheck.jsp";
         WWW www = new WWW(url);
         StartCoroutine(WaitForRequest(www));
     }
@@ -67,8 +71,8 @@ public class GameMiniAds : MonoBehaviour
             string img = item["image"];
             Debug.Log("URL IMAGE " + img);
 
-            // Only array entries 0 and 2 are used; entry 1 and any past 2 are read and logged but
-            // shown nowhere.
+            // Only array entries 0 and 1 are used; any past 1 are read and logged but shown
+            // nowhere.
             if (i == 0)
             {
               
@@ -77,7 +81,7 @@ public class GameMiniAds : MonoBehaviour
                 linkGame1 = linkGame;
                 Debug.Log("URL i =0 ");
             }
-            else if (i == 2)
+            else if (i == 1)
             {
                itemGame2.transform.GetChild(1).GetComponent<tk2dTextMesh>().text= Namegame;
                 linkGame2 = linkGame;

@@ -59,6 +59,7 @@ public class SocialManager : MonoBehaviour {
     }
 	void Start ()
 	{	
+		FB.Init(InitCallback, OnHideUnity);
 		if(onesignalID != string.Empty && projectNumber != string.Empty)
 		{
         }   

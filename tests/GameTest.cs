@@ -24,9 +24,15 @@ public abstract class GameTest : IDisposable
     /// <summary>Starts the game on progress an earlier run saved, given as "key=value".</summary>
     protected Host Start(params string[] saved)
     {
+        return Start(null, saved);
+    }
+
+    /// <summary>The same, with setup changing the scene before its first frame.</summary>
+    protected Host Start(Action<Scene> setup, params string[] saved)
+    {
         Directory.CreateDirectory(data);
         File.WriteAllLines(Path.Combine(data, "playerprefs.txt"), saved);
-        return host = new Host(data);
+        return host = new Host(data, setup);
     }
 
     protected GameManager Game { get { return host.scene.game; } }
