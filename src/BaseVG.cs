@@ -57,6 +57,10 @@ public class BaseVG : MonoSingleton<BaseVG>
         ids[AdsType.AdsMOG] = IDs(BaseGameSetting.idMOGBanner, BaseGameSetting.idMOGInterstitial, BaseGameSetting.idMOGRewarded);
         // BaseGameSetting holds no FAN banner or rewarded id.
         ids[AdsType.AdsFAN] = IDs(string.Empty, BaseGameSetting.idFANInterstitial, string.Empty);
+        foreach (var pair in ids)
+        {
+            Debug.Log("Ads: ids for " + pair.Key + ": " + string.Join(", ", pair.Value.Values));
+        }
         MonoSingleton<AdsController2>.Instance.SetIDAds(ids, idMode);
     }
 

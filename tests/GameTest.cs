@@ -67,6 +67,7 @@ public abstract class GameTest : IDisposable
     public void Dispose()
     {
         Engine.Shutdown();
+        Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
         Console.SetOut(console);
         if (Directory.Exists(data)) Directory.Delete(data, true);
     }
