@@ -47,9 +47,10 @@ public class AdsFANClient : AdsBase
             isLoadingRewarded = false;
             isLoadedRewarded = true;
             isReLoadRewarded = false;
+            MonoSingleton<AdsController2>.Instance.Callback_Rewarded_Loaded(AdsType.AdsFAN);
         };
         // Retries once: isReLoadRewarded blocks a second retry until a load succeeds, and the
-        // controller is never told about the failure.
+        // controller is told when the retry fails too.
         rewardedVideoAd.RewardedVideoAdDidFailWithError = delegate (string error) {
             Debug.Log("Ads: Callback Reward FAN load failed! " + error);
             isLoadingRewarded = false;
@@ -58,6 +59,10 @@ public class AdsFANClient : AdsBase
                 Debug.Log("Ads: Reload Reward FAN!");
                 isReLoadRewarded = true;
                 LoadRewarded();
+            }
+            else
+            {
+                MonoSingleton<AdsController2>.Instance.Callback_Rewarded_LoadFailed(AdsType.AdsFAN);
             }
         };
         rewardedVideoAd.rewardedVideoAdDidClose = delegate ()
@@ -104,9 +109,10 @@ public class AdsFANClient : AdsBase
             isLoadingInter = false;
             isLoadedInter = true;
             isReLoadInter = false;
+            MonoSingleton<AdsController2>.Instance.Callback_Inter_Load_Successed(AdsType.AdsFAN);
         };
-        // One automatic retry per run of failures; after that isLoadingInter stays false until
-        // LoadInter is called again.
+        // One automatic retry per run of failures; when it fails too the controller passes on to
+        // the next network.
         interstitialAd.InterstitialAdDidFailWithError = delegate (string error) {
             Debug.Log("Ads: Callback Inter FAN load failed! " + error);
             isLoadingInter = false;
@@ -115,6 +121,10 @@ public class AdsFANClient : AdsBase
                 Debug.Log("Ads: Reload Inter FAN!" );
                 isReLoadInter = true;
                 LoadInter();
+            }
+            else
+            {
+                MonoSingleton<AdsController2>.Instance.Callback_Inter_Load_Failed(AdsType.AdsFAN);
             }
         };
         interstitialAd.interstitialAdDidClose = delegate ()

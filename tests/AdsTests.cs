@@ -46,7 +46,7 @@ public class AdsTests : GameTest
     }
 
     [Theory]
-    [InlineData(2, "FAN", typeof(AdsFANClient), typeof(AdsFANClient))]
+    [InlineData(2, "FAN", typeof(AdsFANClient), typeof(AdsAdmobClient))]
     [InlineData(3, "Adx", typeof(AdsAdxClient), typeof(AdsAdxClient))]
     [InlineData(4, "Admob", typeof(AdsAdmobClient), typeof(AdsUnityClient))]
     [InlineData(5, "MOG", typeof(AdsMOGClient), typeof(AdsMOGClient))]
@@ -200,6 +200,33 @@ public class AdsTests : GameTest
         Assert.Equal(2, Count(log, "Ads: Callback Inter FAN load failed! Invalid placement id"));
         Assert.Equal(1, Count(log, "Ads: Reload Reward FAN!"));
         Assert.Equal(2, Count(log, "Ads: Callback Reward FAN load failed! Invalid placement id"));
+        Assert.Contains("Ads: Callback Inter Admob load Successed!", log);
+        Assert.Contains("Ads: Callback Rewarded Admob load Successed!", log);
+        Assert.True(Ads.isLoadedInter && Ads.isLoadedReward);
+    }
+
+    [Fact]
+    public void WithFanPreferredTheInterstitialShowsOnFanAndItsCloseReachesTheCaller()
+    {
+        int closed = 0;
+        AdsController2.InterstitialEvent onClosed = () => closed++;
+        AdsController2.OnInterstitial_Closed += onClosed;
+        try
+        {
+            Start(s => s.baseVG.idMode = 2);
+            Assert.True(Ads.isLoadedInter);
+            Ads.ShowInter();
+            host.Wait(0.1f);
+            Assert.Equal(1, closed);
+
+            Ads.ShowInterAsync(true);
+            host.Wait(1);
+            Assert.Equal(2, Count(TakeLog(), "[AudienceNetwork] interstitial shown 'YOUR_FAN_INTERSTITIAL_ID'"));
+        }
+        finally
+        {
+            AdsController2.OnInterstitial_Closed -= onClosed;
+        }
     }
 
     [Fact]
