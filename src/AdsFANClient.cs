@@ -70,6 +70,10 @@ public class AdsFANClient : AdsBase
             LoadRewarded();
             MonoSingleton<AdsController2>.Instance.Callback_Rewarded_Closed();
         };
+        rewardedVideoAd.RewardedVideoAdComplete = delegate ()
+        {
+            MonoSingleton<AdsController2>.Instance.Callback_Rewarded_Rewarded();
+        };
         rewardedVideoAd.LoadAd();
     }
 

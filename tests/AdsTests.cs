@@ -230,11 +230,13 @@ public class AdsTests : GameTest
     }
 
     [Fact]
-    public void FanRewardedCloseIsReportedAsARewardedClose()
+    public void FanRewardedVideoReportsItsRewardAndARewardedClose()
     {
-        int rewardedClosed = 0, interClosed = 0;
+        int rewarded = 0, rewardedClosed = 0, interClosed = 0;
+        AdsController2.RewardedEvent onRewarded = () => rewarded++;
         AdsController2.RewardedEvent onRewardedClosed = () => rewardedClosed++;
         AdsController2.InterstitialEvent onInterClosed = () => interClosed++;
+        AdsController2.OnRewarded_Rewarded += onRewarded;
         AdsController2.OnRewarded_Closed += onRewardedClosed;
         AdsController2.OnInterstitial_Closed += onInterClosed;
         try
@@ -248,11 +250,13 @@ public class AdsTests : GameTest
 
             fan.ShowRewarded();
             host.Wait(1);
+            Assert.Equal(1, rewarded);
             Assert.Equal(1, rewardedClosed);
             Assert.Equal(0, interClosed);
         }
         finally
         {
+            AdsController2.OnRewarded_Rewarded -= onRewarded;
             AdsController2.OnRewarded_Closed -= onRewardedClosed;
             AdsController2.OnInterstitial_Closed -= onInterClosed;
         }

@@ -1,5 +1,6 @@
 // Stand-in for the Audience Network SDK, with no ad server: a load succeeds when its placement id
-// is not empty and fails when it is; a shown ad closes. Callbacks come on the next frame.
+// is not empty and fails when it is; a shown ad closes, a rewarded video after playing to its end.
+// Callbacks come on the next frame.
 using System;
 using UnityEngine;
 
@@ -55,11 +56,19 @@ namespace AudienceNetwork
         public Action RewardedVideoAdDidLoad;
         public Action<string> RewardedVideoAdDidFailWithError;
         public Action rewardedVideoAdDidClose;
+        public Action RewardedVideoAdComplete;
 
         public RewardedVideoAd(string placementId) : base("rewarded video", placementId) { }
 
         public void LoadAd() { Load(() => RewardedVideoAdDidLoad?.Invoke(), e => RewardedVideoAdDidFailWithError?.Invoke(e)); }
 
-        public void Show() { Show(() => rewardedVideoAdDidClose?.Invoke()); }
+        public void Show()
+        {
+            Show(() =>
+            {
+                RewardedVideoAdComplete?.Invoke();
+                rewardedVideoAdDidClose?.Invoke();
+            });
+        }
     }
 }
