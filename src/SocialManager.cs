@@ -39,7 +39,7 @@ public class SocialManager : MonoBehaviour {
 	{				
 		// A second copy destroys its own GameObject, so only the first instance survives scene
 		// loads.
-		if(_instance != null)
+		if(_instance != null && _instance != this)
 			GameObject.Destroy(this.gameObject);
 		else {
 			if(!_isInit)
