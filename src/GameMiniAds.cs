@@ -59,9 +59,7 @@ public class GameMiniAds : MonoBehaviour
         Debug.Log("x laf : " + strJson);
         var N = JSON.Parse(strJson);
 
-        JSONArray items = N["more_game_Android"] as JSONArray;
-
-        items = N["more_game_Android"].AsArray;
+        JSONArray items = N["more_game_Android"].AsArray;
         for (int i = 0; i < items.Count; i++)
         {
             var item = items[i];
@@ -91,13 +89,13 @@ public class GameMiniAds : MonoBehaviour
 
     }
 
-    IEnumerator GetImage(string imageUrl, Image Abc)
+    IEnumerator GetImage(string imageUrl, Image image)
     {
         WWW www = new WWW(imageUrl);
         yield return www;
         // The sprite pivot is the bottom-left corner, and the rect spans the whole downloaded
         // texture.
-        Abc.sprite = Sprite.Create(www.texture, new Rect(0, 0, www.texture.width, www.texture.height), new Vector2(0, 0));
+        image.sprite = Sprite.Create(www.texture, new Rect(0, 0, www.texture.width, www.texture.height), new Vector2(0, 0));
 
 
     }
