@@ -441,7 +441,7 @@ public class GameManager : MonoBehaviour
 
         // levelMoves is fixed at 1, so this key only ever stores 1, and that happens when no value
         // exists yet.
-        int levelMoves = (1);
+        int levelMoves = 1;
 
         // This key is indexed by level alone and not by world, so the same level number in
         // different worlds shares one entry.
